@@ -1,0 +1,3 @@
+namespace Pelvevel.InfoRetrieval.Search.Operators
+{
+}
