@@ -1,4 +1,3 @@
-using CVCommonUtilities.Support;
 
 using CVInfoRetrievalService.DataContract;
 

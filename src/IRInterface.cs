@@ -339,7 +339,7 @@ namespace Pelvevel.InfoRetrieval{
     [ServiceContract]
     public interface IQueryLayer
     {
-        bool Initialize(List<CVInfoRetrievalService.DataContract.HostInfo> hosts);
+        bool Initialize(List<HostInfo> hosts);
         
         // Query processing functions
         string BuildQuery(string fieldName, List<string> fieldValues, QueryOperator op, bool exactMatch = false, bool allowTermQuery = false);

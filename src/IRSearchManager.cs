@@ -1,9 +1,9 @@
 /*
- * Declares the contracts for running searches. A results manager is initialized with a context,
- * turns search criteria into a result collection, and is de-initialized. A proxy wraps a manager
- * and takes criteria as plain objects, and a factory supplies managers or proxies for a search
- * container. The abstract proxy base forwards Name, ID and Context to the wrapped manager and
- * falls back to defaults when no manager is set.
+ * Holds the abstract bases for running searches, whose contracts are declared in IRInterface.cs:
+ * ExportStream adds export counters to CVStream; a results manager is initialized with a context,
+ * turns search criteria into a result collection, and is de-initialized; a factory supplies
+ * managers or proxies for a search container. The abstract proxy base forwards Name, ID and
+ * Context to the wrapped manager and falls back to defaults when no manager is set.
  */
 using System;
 using System.Collections.Generic;
@@ -14,45 +14,6 @@ using DM2ContentIndexingMsg;
 
 namespace Pelvevel.InfoRetrieval
 {
-    public interface ISearchResultsManager
-	{
-		string Name { get; set; }
-		string ID { set; get; }
-		ulong CurrentOffset { set; get; }
-        ulong CurrentPage { set; get; }
-        IRContextInfo Context { get; set; }
-        int LastErrorCode { get; set; }
-        string LastErrorMessage { get; set; }
-
-        bool InitializeSearchResultsManager(IRContextInfo context);
-		IRResultCollection ExecuteSearch(IRSearchCriteria criteria);
-		bool DeInitializeSearchResultsManager();
-    }
-
-	public interface ISearchResultsManagerProxy
-	{
-		ISearchResultsManager ResultsMgr { set; }
-
-        string Name { get; set; }
-        string ID { set; get; }
-        IRResultCollection Results { get; }
-        IRContextInfo Context { get; set; }
-
-
-        /// <summary>
-        /// Takes and returns plain objects, so each proxy chooses its own criteria and result
-        /// types; the results themselves are read through Results.
-        /// </summary>
-        object ExecuteSearch(object searchCriteria);
-	}
-
-	public interface ISearchResultsFactory
-	{
-		List<ISearchResultsManager> GetSearchResultsManager(IRSearchContainer criteriaBox);
-
-		List<ISearchResultsManagerProxy> GetSearchResultsManagerProxy(IRSearchContainer criteriaBox);
-	}
-
 	/// <summary>
 	/// Adds export counters and a list of output files on top of CVStream; the constructor only
 	/// passes the name to the base.

@@ -268,9 +268,9 @@ namespace Pelvevel.InfoRetrieval.Search
             if (hasuniquechildren && !IsLeafOperand)
             {
                 if (string.IsNullOrEmpty(this.ID))
-                    operands = new HashSet<IIROperand>(new Operators.OperandIDComparer());
+                    operands = new HashSet<IIROperand>(new OperandIDComparer());
                 else if (string.IsNullOrEmpty(this.Name))
-                    operands = new HashSet<IIROperand>(new Operators.OperandNameComparer());
+                    operands = new HashSet<IIROperand>(new OperandNameComparer());
                 else
                 {
                     //Default 

@@ -13,14 +13,11 @@ using System.Diagnostics;
 using System.IO;
 using System.Xml;
 using System.Collections.Generic;
-using ManagedMessages;
 using DM2ContentIndexingMsg;
-using DM2ContentIndexingDb;
 using System.Web;
 using System.IO.Compression;
 using System.Text;
 
-using CVTrace = CVCommonUtils.CVTrace;
 using Pelvevel.InfoRetrieval.Search.Utils;
 using System.Linq;
 using System.Net;

@@ -1,5 +1,4 @@
 using CVInfoRetrievalService.DataContract;
-using CVInfoRetrievalService.DataManager;
 using Pelvevel.Utils;
 using Pelvevel.InfoRetrieval.Search.Utils;
 

@@ -1,6 +1,5 @@
 using Pelvevel.InfoRetrieval.Utils;
 using Pelvevel.Utils;
-using Pelvevel.Utils.Logging;
 using System;
 using System.Collections.Generic;
 using System.Text;

@@ -3,7 +3,6 @@ using System;
 using System.Text;
 
 using Pelvevel.InfoRetrieval.Utils;
-using Pelvevel.Utils.Logging;
 using Pelvevel.Utils;
 
 namespace Pelvevel.InfoRetrieval.Search.Operators

@@ -1,0 +1,9 @@
+namespace Pelvevel.InfoRetrieval.Constants
+{
+    /// <summary>
+    /// Keys of the extra parameters that IQueryLayer.ImportIndex takes.
+    /// </summary>
+    public enum ImportIndexParams
+    {
+    }
+}
