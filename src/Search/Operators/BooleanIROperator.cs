@@ -21,7 +21,7 @@ namespace Pelvevel.InfoRetrieval.Search.Operators
             BooleanIROperator.BoolValToString.Add((int)IRBooleanOperator.FTOr, "OR");
             BooleanIROperator.BoolValToString.Add((int)IRBooleanOperator.FTAnd, "AND");
             BooleanIROperator.BoolValToString.Add((int)IRBooleanOperator.FTAny, "ANY");
-            BooleanIROperator.BoolValToString.Add((int)IRBooleanOperator.FTNot, "NOT");
+            BooleanIROperator.BoolValToString.Add((int)IRBooleanOperator.FTAndNot, "ANDNOT");
             BooleanIROperator.BoolValToString.Add((int)IRBooleanOperator.FTNotAny, "NOT");
             BooleanIROperator.BoolValToString.Add((int)IRBooleanOperator.FTNotAll, "ANDNOT");
         }
