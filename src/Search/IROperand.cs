@@ -2,6 +2,7 @@ using Pelvevel.InfoRetrieval.Manager;
 using Pelvevel.InfoRetrieval.Search.Operators;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Pelvevel.InfoRetrieval.Search
 {
@@ -177,18 +178,24 @@ namespace Pelvevel.InfoRetrieval.Search
         }
         
         public override bool RemoveOperand(IIROperand operand)
-        {           
-            return true;
+        {
+            bool removed = operand != null && operands != null && operands.Remove(operand);
+            if (removed)
+            {
+                // The cached enumerator throws once the collection has changed
+                operandEnum = null;
+            }
+            return removed;
         }
 
         public override bool RemoveOperandByID(string id)
-        {           
-            return true;
+        {
+            return operands != null && RemoveOperand(operands.FirstOrDefault(op => op != null && string.Compare(op.ID, id) == 0));
         }
 
         public override bool RemoveOperandByName(string name)
-        {            
-            return true;
+        {
+            return operands != null && RemoveOperand(operands.FirstOrDefault(op => op != null && string.Compare(op.Name, name) == 0));
         }
 
         public override IIROperand GetOperand(string id)
@@ -201,7 +208,7 @@ namespace Pelvevel.InfoRetrieval.Search
                     do
                     {
                         this.GetNextOperand();
-                        if (CurrentOperand != null && string.Compare(CurrentOperand.Name, id) == 0)
+                        if (CurrentOperand != null && string.Compare(CurrentOperand.ID, id) == 0)
                             break;
                     } while (CurrentOperand != null);
                 }
@@ -326,6 +333,7 @@ namespace Pelvevel.InfoRetrieval.Search
             DefaultInitialization();
             this.Leaf = leaf;
             this.IsLeafOperand = true;
+            this.Name = Name;
             this.ID = id;
             this.Op = null;
             InitializeCollection();
@@ -336,6 +344,7 @@ namespace Pelvevel.InfoRetrieval.Search
             DefaultInitialization();
             this.Leaf = leaf;
             this.IsLeafOperand = true;
+            this.Name = Name;
             this.ID = id;
             this.Op = null;
             this.uniqueoperand = isunique;
