@@ -250,8 +250,6 @@ namespace Pelvevel.InfoRetrieval
             ValueOperatorSet valOpSet = new ValueOperatorSet();
             valOpSet.Type = valType;
             valOpSet.ValueOperator = intraFieldBoolOp;
-            // AddValues swaps in a whole new value set, which matches intent here only because
-            // this ValueOperatorSet was just created and holds nothing yet.
             valOpSet.AddValues(vals);
             AddFieldValues(field, valOpSet);
         }
@@ -378,10 +376,13 @@ namespace Pelvevel.InfoRetrieval
         /// </summary>
         public void AddValues(ICollection<string> vals)
         {
-            // Assigns a new set built by CollectionUtils rather than adding to the current one, so
-            // values placed earlier with AddValue are dropped. What a null or empty vals produces
-            // depends on CollectionUtils.
-            values = CollectionUtils.ConvertItemsToHashSetStrings(vals, CollectionUtils.StringConvertor, StringComparer.InvariantCultureIgnoreCase);
+            // Adds to the values placed earlier, with the same case-insensitive comparer; a null
+            // vals adds nothing.
+            if (values == null)
+            {
+                values = new HashSet<string>(StringComparer.InvariantCultureIgnoreCase);
+            }
+            values.UnionWith(CollectionUtils.ConvertItemsToHashSetStrings(vals, CollectionUtils.StringConvertor, StringComparer.InvariantCultureIgnoreCase));
         }
         /// <summary>
         /// Represents the boolean operator displayed by the various values that constitute this field-value-dimension specified in this criteria group.

@@ -33,6 +33,18 @@ namespace Pelvevel.InfoRetrieval.Tests
         }
 
         [Fact]
+        public void AddValuesKeepsTheValuesAlreadyThere()
+        {
+            ValueOperatorSet values = new ValueOperatorSet();
+            values.AddValue("a");
+
+            values.AddValues(new List<string> { "A", "b" });
+            values.AddValues(null);
+
+            Assert.Equal(new[] { "a", "b" }, values.Values);
+        }
+
+        [Fact]
         public void EmptyFieldOrValueSetIsNotStored()
         {
             IRFilterCriteriaGroup group = new IRFilterCriteriaGroup("Files", "g1");
