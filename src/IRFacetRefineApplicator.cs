@@ -48,8 +48,8 @@ namespace Pelvevel.InfoRetrieval
 
 		#region add/remove methods
 		/// <summary>
-		/// These add and remove methods always return false, even after the refinement has changed,
-		/// so their results cannot tell success from failure.
+		/// Attach returns true once the facets were handed to the refinement; each Detach returns
+		/// what the refinement's Remove call returned.
 		/// </summary>
 		public virtual bool AttachFacet(IRQueryFacet facet)
 		{
@@ -60,6 +60,7 @@ namespace Pelvevel.InfoRetrieval
 			}
 
 			refinement.AddFacet(facet);
+			bSucceded = true;
 
 			return bSucceded;
 		}
@@ -74,6 +75,7 @@ namespace Pelvevel.InfoRetrieval
 			}
 
 			refinement.AddFacets(facets);
+			bSucceded = true;
 
 			return bSucceded;
 		}
@@ -83,7 +85,7 @@ namespace Pelvevel.InfoRetrieval
 			bool bSucceded = false;
 
 			if(refinement != null)
-				refinement.RemoveFacetByID(facetID);
+				bSucceded = refinement.RemoveFacetByID(facetID);
 
 			return bSucceded;
 		}
@@ -93,7 +95,7 @@ namespace Pelvevel.InfoRetrieval
 			bool bSucceded = false;
 
 			if(refinement != null)
-				refinement.RemoveFacetByName(facet);
+				bSucceded = refinement.RemoveFacetByName(facet);
 
 			return bSucceded;
 		}
@@ -103,7 +105,7 @@ namespace Pelvevel.InfoRetrieval
 			bool bSucceded = false;
 
 			if(refinement != null)
-				refinement.RemoveFacetByFriendlyName(facet);
+				bSucceded = refinement.RemoveFacetByFriendlyName(facet);
 
 			return bSucceded;
 		}
