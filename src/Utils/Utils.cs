@@ -225,8 +225,8 @@ namespace Pelvevel.InfoRetrieval.Utils
     public static class CVHttpUtility
     {
         /// <summary>
-        /// Timeouts are recognized by matching the WebException message text against this string,
-        /// ignoring case, not by the exception's status.
+        /// Timeouts are recognized by the WebException message text starting with this string,
+        /// ignoring case, so both "...timed out" and "...timed out." match; the status is not read.
         /// </summary>
         static string timeoutExceptMsg = @"The operation has timed out";
 
@@ -274,7 +274,7 @@ namespace Pelvevel.InfoRetrieval.Utils
                 //
                 // Throw search server timeout exception
                 //
-                if (webEx.Message.Equals(timeoutExceptMsg, StringComparison.CurrentCultureIgnoreCase))
+                if (webEx.Message.StartsWith(timeoutExceptMsg, StringComparison.CurrentCultureIgnoreCase))
                 {
                     string host = new Uri(url).Host;
                     throw new SearchServerTimeoutException(string.Empty, webEx, host);
@@ -365,7 +365,7 @@ namespace Pelvevel.InfoRetrieval.Utils
                     throw new System.Net.Sockets.SocketException();
                 }
                 else if (ex.InnerException != null && ex.InnerException.GetType() == typeof(WebException)
-                    && ex.InnerException.Message.Equals(timeoutExceptMsg, StringComparison.CurrentCultureIgnoreCase))
+                    && ex.InnerException.Message.StartsWith(timeoutExceptMsg, StringComparison.CurrentCultureIgnoreCase))
                 {
                     string host = new Uri(url).Host;
                     throw new SearchServerTimeoutException(string.Empty, ex, host);
@@ -410,7 +410,7 @@ namespace Pelvevel.InfoRetrieval.Utils
                 //
                 // Throw search server timeout exception
                 //
-                if (webEx.Message.Equals(timeoutExceptMsg, StringComparison.CurrentCultureIgnoreCase))
+                if (webEx.Message.StartsWith(timeoutExceptMsg, StringComparison.CurrentCultureIgnoreCase))
                 {
                     string host = new Uri(url).Host;
                     throw new SearchServerTimeoutException(string.Empty, webEx, host);
