@@ -582,14 +582,15 @@ namespace Pelvevel.InfoRetrieval
             {
                 if (refContext.HostsList != null)
                 {
-                    HostsList = new List<HostInfo>();
+                    List<HostInfo> hosts = new List<HostInfo>();
                     foreach (Pelvevel.InfoRetrieval.HostInfo h in refContext.HostsList)
                     {
                         if (h != null)
                         {
-                            HostsList.Add(new HostInfo(h));
+                            hosts.Add(new HostInfo(h));
                         }
                     }
+                    HostsList = hosts;
                 }
                 ProcessingInfo = new QueryProcessingInfo(refContext.ProcessingInfo);
                 TraversalContext = new QueryResultsContext(refContext.TraversalContext);

@@ -194,6 +194,11 @@ namespace Pelvevel.InfoRetrieval.Tests
 
             Assert.Equal(2, context.HostsList.Count);
             Assert.Equal("search1", context.AdministrativeHost.Host);
+
+            IRContextInfo copy = new IRContextInfo(context);
+            Assert.Same(copy.HostsList[0], copy.AdministrativeHost);
+            Assert.NotSame(context.AdministrativeHost, copy.AdministrativeHost);
+            Assert.Equal("search1", copy.AdministrativeHost.Host);
         }
 
         [Fact]
