@@ -376,13 +376,11 @@ namespace Pelvevel.InfoRetrieval
         /// </summary>
         public void AddValues(ICollection<string> vals)
         {
-            // Adds to the values placed earlier, with the same case-insensitive comparer; a null
-            // vals adds nothing.
-            if (values == null)
+            // Adds each value through AddValue, so values placed earlier stay; a null vals adds nothing.
+            foreach (string val in CollectionUtils.ConvertItemsToHashSetStrings(vals, CollectionUtils.StringConvertor, StringComparer.InvariantCultureIgnoreCase))
             {
-                values = new HashSet<string>(StringComparer.InvariantCultureIgnoreCase);
+                AddValue(val);
             }
-            values.UnionWith(CollectionUtils.ConvertItemsToHashSetStrings(vals, CollectionUtils.StringConvertor, StringComparer.InvariantCultureIgnoreCase));
         }
         /// <summary>
         /// Represents the boolean operator displayed by the various values that constitute this field-value-dimension specified in this criteria group.
