@@ -284,7 +284,9 @@ namespace Pelvevel.InfoRetrieval.Utils
                     Stream stream = webEx.Response.GetResponseStream();
                     string respStream = "";
                     if (stream != null)
-                        respStream = new StreamReader(stream).ReadToEnd();
+                        using (StreamReader reader = new StreamReader(stream))
+                            respStream = reader.ReadToEnd();
+                    webEx.Response.Close();
 
                     // A body containing the Java connection-refused text is rethrown as a
                     // SocketException with code 10061 instead of a general exception, so callers
@@ -364,8 +366,9 @@ namespace Pelvevel.InfoRetrieval.Utils
                 {
                     throw new System.Net.Sockets.SocketException();
                 }
-                else if (ex.InnerException != null && ex.InnerException.GetType() == typeof(WebException)
+                else if ((ex.InnerException != null && ex.InnerException.GetType() == typeof(WebException)
                     && ex.InnerException.Message.StartsWith(timeoutExceptMsg, StringComparison.CurrentCultureIgnoreCase))
+                    || (ex.GetType() == typeof(WebException) && ex.Message.StartsWith(timeoutExceptMsg, StringComparison.CurrentCultureIgnoreCase)))
                 {
                     string host = new Uri(url).Host;
                     throw new SearchServerTimeoutException(string.Empty, ex, host);
@@ -420,7 +423,9 @@ namespace Pelvevel.InfoRetrieval.Utils
                     Stream stream = webEx.Response.GetResponseStream();
                     string respStream = "";
                     if (stream != null)
-                        respStream = new StreamReader(stream).ReadToEnd();
+                        using (StreamReader reader = new StreamReader(stream))
+                            respStream = reader.ReadToEnd();
+                    webEx.Response.Close();
 
                     if (respStream.Contains("java.net.ConnectException: Connection refused"))
                     {
