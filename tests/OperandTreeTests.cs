@@ -33,6 +33,18 @@ namespace Pelvevel.InfoRetrieval.Tests
         }
 
         [Fact]
+        public void TreeKeepsOneChildPerIDOrName()
+        {
+            IROperand byID = new IROperand("tree", "root");
+            Assert.True(byID.AddOperand(new IROperand("x", "a", "id-a")));
+            Assert.False(byID.AddOperand(new IROperand("y", "b", "id-a")));
+
+            IROperand byName = new IROperand("tree", (string)null);
+            Assert.True(byName.AddOperand(new IROperand("x", "a", "id-a")));
+            Assert.False(byName.AddOperand(new IROperand("y", "a", "id-b")));
+        }
+
+        [Fact]
         public void RemoveTakesTheOperandOutOfTheTree()
         {
             IROperand a = new IROperand("x", "a", "id-a");

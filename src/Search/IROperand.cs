@@ -274,9 +274,9 @@ namespace Pelvevel.InfoRetrieval.Search
         {
             if (hasuniquechildren && !IsLeafOperand)
             {
-                if (string.IsNullOrEmpty(this.ID))
+                if (!string.IsNullOrEmpty(this.ID))
                     operands = new HashSet<IIROperand>(new OperandIDComparer());
-                else if (string.IsNullOrEmpty(this.Name))
+                else if (!string.IsNullOrEmpty(this.Name))
                     operands = new HashSet<IIROperand>(new OperandNameComparer());
                 else
                 {

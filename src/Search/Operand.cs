@@ -30,7 +30,7 @@ namespace Pelvevel.InfoRetrieval.Search
         {
             if (null != op)
             {
-                return op.GetHashCode();
+                return op.ID == null ? 0 : StringComparer.CurrentCulture.GetHashCode(op.ID);
             }
             return this.GetHashCode();
         }
@@ -57,7 +57,7 @@ namespace Pelvevel.InfoRetrieval.Search
         {
             if (null != op)
             {
-                return op.GetHashCode();
+                return op.Name == null ? 0 : StringComparer.CurrentCulture.GetHashCode(op.Name);
             }
             return this.GetHashCode();
         }

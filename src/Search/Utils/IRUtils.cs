@@ -7,7 +7,7 @@ namespace Pelvevel.InfoRetrieval.Search.Utils
         public bool Equals(IRFacetBin lhs, IRFacetBin rhs)
         {
             bool retVal = false;
-            if (lhs != null && rhs != null && !string.IsNullOrEmpty(lhs.ID) && !string.IsNullOrEmpty(rhs.ID) && string.IsNullOrEmpty(lhs.Name) && string.IsNullOrEmpty(rhs.Name))
+            if (lhs != null && rhs != null && !string.IsNullOrEmpty(lhs.ID) && !string.IsNullOrEmpty(rhs.ID) && !string.IsNullOrEmpty(lhs.Name) && !string.IsNullOrEmpty(rhs.Name))
             {
                 return (0 == string.Compare(lhs.ID, rhs.ID, false)
                        || (0 == string.Compare(lhs.Name, rhs.Name)
