@@ -95,6 +95,10 @@ namespace Pelvevel.InfoRetrieval
         [DataMember]
         public IRQueryRefinement QueryModifications
         {
+            get
+            {
+                return queryModifications;
+            }
             set
             {
                 queryModifications = value;
@@ -136,7 +140,7 @@ namespace Pelvevel.InfoRetrieval
                     {
                         if (ctx != null)
                         {
-                            ctx.QueryModifications = queryModifications;
+                            ctx.QueryModifications = new IRQueryRefinement(queryModifications);
                             ctx.QueryModifications.EngineID = ctx.Identifier;
                         }
                     }
@@ -197,6 +201,7 @@ namespace Pelvevel.InfoRetrieval
         // It can be used to determine the relationship between CriteriaGroupBinder list and IRFilterCriteriaGroup list
         // i.e. which IRFilterCriteriaGroup in the IRFilterCriteriaGroup list has to be binded to which CriteriaGroupBinder
         // in CriteriaGroupBinder list so that we can consume the CriteriaGroupBinder as a group
+        [DataMember]
         protected Dictionary<CriteriaGroupBinder, HashSet<IRFilterCriteriaGroup>> contentFilterCriteriaBinding;
 
         // Dictionary that holds information about the Binding between 'CriteriaGroupBinder-Name' vs 'IRFilterCriteriaGroup'
@@ -613,6 +618,9 @@ namespace Pelvevel.InfoRetrieval
                 }
                 RawQueryBindingOperator = refContext.RawQueryBindingOperator;
                 RawQuery = refContext.RawQuery;
+                AccessInfo = refContext.AccessInfo;
+                QueryModifications = refContext.QueryModifications;
+                EngineID = refContext.EngineID;
             }
         }
 

@@ -47,6 +47,11 @@ namespace Pelvevel.InfoRetrieval
                 return newValue;
             }
 
+            if (string.IsNullOrEmpty(newValue))
+            {
+                return previousValue;
+            }
+
             return string.Format("{0}_{1}", previousValue, newValue);
         }
 

@@ -58,9 +58,8 @@ namespace Pelvevel.InfoRetrieval
         }
 
         /// <summary>
-        /// Returns false only when no retriever is set. Any exception during traversal or assembly
-        /// is logged and swallowed, and the method still returns true, so true does not prove the
-        /// item is complete.
+        /// Returns false when no retriever is set, or when an exception during traversal or
+        /// assembly was logged and swallowed; true means the item was built.
         /// </summary>
         public bool BuildItem(IFieldEnumerator fieldIterator)
         {
@@ -137,6 +136,8 @@ namespace Pelvevel.InfoRetrieval
 
                     currentResultItem.security = securitypop.SecurityFields;
                 }
+
+                bSucceded = true;
             }
             catch (Exception ex)
             {
@@ -144,7 +145,7 @@ namespace Pelvevel.InfoRetrieval
                 CVInfoRetrievalModule.Recorder.debugLvl(5, "Exception StackTrace:[{0}]\nInnerException:[{1}]", ex.StackTrace, ex.InnerException?.ToString());
             }
 
-            return true;
+            return bSucceded;
         }
 
         /// <summary>

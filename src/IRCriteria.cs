@@ -47,7 +47,7 @@ namespace Pelvevel.InfoRetrieval
         /// <summary>
         /// Nested groups, kept in a HashSet whose duplicate test is CriteriaGroupComparer. It can
         /// be null on an instance built by DataContractSerializer, which does not run constructors,
-        /// and that is why the add methods create it on demand.
+        /// and that is why the add methods and the AuxCriteria getter create it on demand.
         /// </summary>
         protected HashSet<IRFilterCriteriaGroup> auxCriteria;
         /// <summary>
@@ -194,9 +194,14 @@ namespace Pelvevel.InfoRetrieval
         public IDictionary<string, ValueOperatorSet> FieldValueMap
         {
             // Returns the live dictionary, not a copy, so entries added through it bypass the
-            // checks in AddFieldValues. The property has no setter.
+            // checks in AddFieldValues. The property has no setter, so the getter creates the map
+            // for DataContractSerializer, which does not run constructors.
             get
             {
+                if (fieldValueMap == null)
+                {
+                    fieldValueMap = new Dictionary<string, ValueOperatorSet>(StringComparer.InvariantCultureIgnoreCase);
+                }
                 return fieldValueMap;
             }
         }
@@ -265,10 +270,14 @@ namespace Pelvevel.InfoRetrieval
         [DataMember]
         public ICollection<IRFilterCriteriaGroup> AuxCriteria
         {
-            // The live set, with no setter. It is null on an instance built without a constructor,
-            // so code reading it must allow for null.
+            // The live set, with no setter. It is created here on an instance built without a
+            // constructor.
             get
             {
+                if (auxCriteria == null)
+                {
+                    auxCriteria = new HashSet<IRFilterCriteriaGroup>(new CriteriaGroupComparer());
+                }
                 return auxCriteria;
             }
         }
@@ -349,10 +358,14 @@ namespace Pelvevel.InfoRetrieval
         [DataMember]
         public ICollection<string> Values
         {
-            // Returns the live set. It has no setter and is null on an instance that
+            // Returns the live set. It has no setter, so it is created here on an instance that
             // DataContractSerializer built without running the constructor.
             get
             {
+                if (values == null)
+                {
+                    values = new HashSet<string>(StringComparer.InvariantCultureIgnoreCase);
+                }
                 return values;
             }
         }
@@ -531,32 +544,39 @@ namespace Pelvevel.InfoRetrieval
         /// <summary>
         /// Number of total query results/hits that match query-search criteria across all partitioned federated servers, entities.
         /// </summary>
+        [DataMember]
         public long EstimatedTotalHits { get; set; }
         /// <summary>
         /// Result offset from which to start results quering.
         /// </summary>
+        [DataMember]
         public long StartOffset { get; set; }
         /// <summary>
         /// The last offset that was consumed by a requestor. This offset need not be the same as the offset in the results-items collection,
         /// as the underlying server-collection-cursor might an old instance of the offset parameter in the query-info object.
         /// </summary>
+        [DataMember]
         public long LastOffsetRetrieved { get; set; }
         /// <summary>
         /// Represents the present state of the query, state is a key to proceeding/tracking through query traversal all the way to the query ending or being continued.
         /// </summary>
+        [DataMember]
         public TraversalState PreviousState { get; set; }
         /// <summary>
         /// Limit to the offset retrieved.
         /// </summary>
+        [DataMember]
         public long NextOffsetLimit { get; set; }
         /// <summary>
         /// general presently unused.
         /// </summary>
+        [DataMember]
         public string Info { get; set; }
         /// <summary>
         /// helps track query-traversal status and update rapidly executing traversals for a page of results, this is a per-server per query iteration variable, the value of the variable is the last
         /// server-entity/admin-unit from and to which the query-results were completed.
         /// </summary>
+        [DataMember]
         public long PreviousTraversalStatus { get; set; }
     }
     /// <summary>

@@ -4,7 +4,7 @@
  * bin a new GUID. IRFacet keeps its bins in a HashSet under IRFacetBinComparer and always stores
  * copies, each restamped with the facet's own ID. IRQueryFacet wraps one IRFacet with an ordering
  * style and a boolean operator, forwarding name, ID and bin lookups and returning empty or null
- * when no facet is attached. The bin lookups use First and so throw when nothing matches.
+ * when no facet is attached. The bin lookups return null when nothing matches.
  */
 using System;
 using System.Collections.Generic;
@@ -207,9 +207,8 @@ namespace Pelvevel.InfoRetrieval
     public class IRFacet
     {
         /// <summary>
-        /// Bins deduplicated by IRFacetBinComparer. It is null after the copy constructor received
-        /// null or a facet with no bins, and the lookups below then throw ArgumentNullException
-        /// from First.
+        /// Bins deduplicated by IRFacetBinComparer. Both constructors create it; only an instance
+        /// built by DataContractSerializer starts without it, and the Bins getter creates it then.
         /// </summary>
         protected HashSet<IRFacetBin> bins;
 
@@ -236,9 +235,10 @@ namespace Pelvevel.InfoRetrieval
         public IRFacet(IRFacet paramFacet)
         {
             // The ID is set to a new GUID before the branch and again inside it, so a copy never
-            // keeps its source's ID. A null argument leaves Name, FType and bins unset, and Unit
-            // is never copied.
+            // keeps its source's ID. A null argument leaves Name and FType unset, and Unit is
+            // never copied.
             this.ID = Guid.NewGuid().ToString();
+            bins = new HashSet<IRFacetBin>(new IRFacetBinComparer());
             if(paramFacet != null)
             {
                 if ((string.IsNullOrEmpty(paramFacet.Name) == true) || (paramFacet.FType == null))
@@ -251,8 +251,7 @@ namespace Pelvevel.InfoRetrieval
                 this.Count = paramFacet.Count;
                 this.ID = Guid.NewGuid().ToString();
                 // Bins are copied one by one, each taking a new GUID and this facet's new ID as
-                // FacetID. The source's Bins must not be null, because the foreach would throw,
-                // and an empty source leaves bins null here.
+                // FacetID. An empty source leaves the copy with an empty set.
                 AddFacetBins(paramFacet.Bins); // Its AddFacetBins that actually datamembercopies through this copy constructor
             }
 
@@ -271,7 +270,7 @@ namespace Pelvevel.InfoRetrieval
         /// Property: Collection representing the set of bins of this facet.
         /// </summary>
         [DataMember]
-        public ICollection<IRFacetBin> Bins { get { return bins; } }
+        public ICollection<IRFacetBin> Bins { get { if (bins == null) { bins = new HashSet<IRFacetBin>(new IRFacetBinComparer()); } return bins; } }
         /// <summary>
         /// Method to add a collection of facet-bins, will not override any existing bins.
         /// </summary>
@@ -337,12 +336,11 @@ namespace Pelvevel.InfoRetrieval
         /// </returns>
         public IRFacetBin GetFacetBinByName(string paramName)
         {
-            // Matches with string.Compare, which is culture-sensitive and case-sensitive. First
-            // throws InvalidOperationException when no bin matches, so the only null result comes
-            // from an empty name.
+            // Matches with string.Compare, which is culture-sensitive and case-sensitive. Returns
+            // null for an empty name or when no bin matches.
             if(!string.IsNullOrEmpty(paramName))
             {
-                return bins.First(bin => string.Compare(bin.Name, paramName) == 0);
+                return bins.FirstOrDefault(bin => string.Compare(bin.Name, paramName) == 0);
             }
             return null;
         }
@@ -360,9 +358,8 @@ namespace Pelvevel.InfoRetrieval
         {
             if (!string.IsNullOrEmpty(paramId))
             {
-                // Same pattern by ID: it throws when the ID is absent and returns null only for an
-                // empty ID.
-                return bins.First(bin => string.Compare(bin.ID, paramId) == 0);
+                // Same pattern by ID: null when the ID is absent or empty.
+                return bins.FirstOrDefault(bin => string.Compare(bin.ID, paramId) == 0);
             }
             return null;
         }
@@ -381,7 +378,7 @@ namespace Pelvevel.InfoRetrieval
             {
                 // Same pattern by friendly name, so a bin whose friendlyName is still empty can
                 // never be found this way.
-                return bins.First(bin => string.Compare(bin.friendlyName, paramFriendlyName) == 0);
+                return bins.FirstOrDefault(bin => string.Compare(bin.friendlyName, paramFriendlyName) == 0);
             }
             return null;
         }
@@ -478,6 +475,8 @@ namespace Pelvevel.InfoRetrieval
                 }
                 return string.Empty;
             }
+            // Restored through FacetInfo; the serializer needs a setter to accept the member
+            private set { }
         }
         [DataMember]
         public string Name
@@ -490,6 +489,8 @@ namespace Pelvevel.InfoRetrieval
                 }
                 return string.Empty;
             }
+            // Restored through FacetInfo; the serializer needs a setter to accept the member
+            private set { }
         }
         [DataMember]
         public string FriendlyName
@@ -502,12 +503,14 @@ namespace Pelvevel.InfoRetrieval
                 }
                 return string.Empty;
             }
+            // Restored through FacetInfo; the serializer needs a setter to accept the member
+            private set { }
         }
         [DataMember]
         public IRFacet FacetInfo { get { return facetInfo; } set { facetInfo = value; } }
         /// <summary>
-        /// These private lookups forward to IRFacet and return null when no facet is attached.
-        /// Otherwise they carry IRFacet's behaviour of throwing when no bin matches.
+        /// These private lookups forward to IRFacet and return null when no facet is attached or
+        /// no bin matches.
         /// </summary>
         IRFacetBin GetFacetBinByID(string id)
         {

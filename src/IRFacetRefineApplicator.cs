@@ -14,9 +14,8 @@ namespace Pelvevel.InfoRetrieval
 	public abstract class AIRQueryRefinementApplicator : IIRQueryRefinementApplicator
 	{
 		/// <summary>
-		/// Null until ApplyQueryRefinement sets it. Attaching or detaching facets does not clear
-		/// it, so after the first build GetRefinedQuery keeps returning the cached query unless a
-		/// subclass resets it.
+		/// Null until ApplyQueryRefinement sets it. Attaching or detaching facets clears it, so
+		/// GetRefinedQuery builds the query again after the facets change.
 		/// </summary>
 		protected object refinedQuery;
 
@@ -60,6 +59,7 @@ namespace Pelvevel.InfoRetrieval
 			}
 
 			refinement.AddFacet(facet);
+			refinedQuery = null;
 			bSucceded = true;
 
 			return bSucceded;
@@ -75,6 +75,7 @@ namespace Pelvevel.InfoRetrieval
 			}
 
 			refinement.AddFacets(facets);
+			refinedQuery = null;
 			bSucceded = true;
 
 			return bSucceded;
@@ -87,6 +88,9 @@ namespace Pelvevel.InfoRetrieval
 			if(refinement != null)
 				bSucceded = refinement.RemoveFacetByID(facetID);
 
+			if(bSucceded)
+				refinedQuery = null;
+
 			return bSucceded;
 		}
 
@@ -97,6 +101,9 @@ namespace Pelvevel.InfoRetrieval
 			if(refinement != null)
 				bSucceded = refinement.RemoveFacetByName(facet);
 
+			if(bSucceded)
+				refinedQuery = null;
+
 			return bSucceded;
 		}
 
@@ -106,6 +113,9 @@ namespace Pelvevel.InfoRetrieval
 
 			if(refinement != null)
 				bSucceded = refinement.RemoveFacetByFriendlyName(facet);
+
+			if(bSucceded)
+				refinedQuery = null;
 
 			return bSucceded;
 		}

@@ -262,9 +262,13 @@ namespace Pelvevel.InfoRetrieval{
     [DataContract]
     public enum OrderingStyle
     {
+        [EnumMember]
         None,
+        [EnumMember]
         Ascending,
+        [EnumMember]
         Descending,
+        [EnumMember]
         Randomize
 
     }

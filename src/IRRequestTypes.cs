@@ -64,6 +64,7 @@ namespace Pelvevel.InfoRetrieval
         /// <summary>
         /// <see cref="ValueDataType"/>
         /// </summary>
+        [DataMember]
         public ValueDataType ValTyp;
 
         /// <summary>
@@ -113,12 +114,14 @@ namespace Pelvevel.InfoRetrieval
             }
             
             Modifier link = new Modifier(field, val, modvaltype);
+            Modifiers.Remove(link);
             Modifiers.Add(link);
         }
 
         /// <summary>
         /// Gets the modifiers
         /// </summary>
+        [DataMember]
         public HashSet<Modifier> Modifiers { get; set; }
     }
 
@@ -144,6 +147,7 @@ namespace Pelvevel.InfoRetrieval
             ID = refHostInfo.ID;
             Host = refHostInfo.Host;
             Port = refHostInfo.Port;
+            PortOffset = refHostInfo.PortOffset;
             URL = refHostInfo.URL;
             Name = refHostInfo.Name;
             IsCloud = refHostInfo.IsCloud;
@@ -252,6 +256,7 @@ namespace Pelvevel.InfoRetrieval
         /// <summary>
         /// <see cref="ValueDataType"/>
         /// </summary>
+        [DataMember]
         public ValueDataType ValTyp;
 
         /// <summary>
@@ -278,11 +283,13 @@ namespace Pelvevel.InfoRetrieval
         /// <summary>
         /// Field that needs a modifier
         /// </summary>
+        [DataMember]
         public string Field { get; set; }
 
         /// <summary>
         /// Value to associated with the field modifier.
         /// </summary>
+        [DataMember]
         public string Val { get; set; }
     }
 

@@ -54,6 +54,10 @@ namespace Pelvevel.InfoRetrieval
         {
             get
             {
+                if (refinementInfo == null)
+                {
+                    refinementInfo = new List<DataBag>();
+                }
                 return refinementInfo;
             }
         }

@@ -134,6 +134,8 @@ namespace Pelvevel.InfoRetrieval
                     return string.Empty;
                 }
             }
+            // Restored through FacetInfo; the serializer needs a setter to accept the member
+            private set { }
         }
 
         /// <summary>
@@ -153,6 +155,8 @@ namespace Pelvevel.InfoRetrieval
                     return string.Empty;
                 }
             }
+            // Restored through FacetInfo; the serializer needs a setter to accept the member
+            private set { }
         }
 
         /// <summary>
@@ -172,6 +176,8 @@ namespace Pelvevel.InfoRetrieval
                     return string.Empty;
                 }
             }
+            // Restored through FacetInfo; the serializer needs a setter to accept the member
+            private set { }
         }
 
         /// <summary>
@@ -230,6 +236,21 @@ namespace Pelvevel.InfoRetrieval
             FacetOperator = IRBooleanOperator.FTAnd;
             ResultOrdering = OrderingStyle.None;
             facets = new HashSet<IRQueryFacet>(new IRQueryFacetComparer());
+        }
+
+        /// <summary>
+        /// Copy constructor: a refinement of its own over the same facets and refinement data,
+        /// so each search context can carry its own EngineID.
+        /// </summary>
+        /// <param name="refinement">The refinement to copy</param>
+        public IRQueryRefinement(IRQueryRefinement refinement) : this(refinement.ID)
+        {
+            AddFacets(refinement.facets);
+            ResultOrdering = refinement.ResultOrdering;
+            FacetOperator = refinement.FacetOperator;
+            EngineID = refinement.EngineID;
+            OrigQueryString = refinement.OrigQueryString;
+            refinementInfo = refinement.refinementInfo;
         }
 
         /// <summary>
@@ -461,6 +482,7 @@ namespace Pelvevel.InfoRetrieval
         {
             AppliedOrdering = OrderingStyle.None;
             refinementInfo = new DataGroup();
+            facets = new HashSet<IRResultFacet>(new IRResultFacetComparer());
 
             if (string.IsNullOrEmpty(id))
             {
@@ -479,6 +501,11 @@ namespace Pelvevel.InfoRetrieval
             get
             {
                return facets;
+            }
+            set
+            {
+                // Use Add to ensure no nulls
+                AddFacets(value);
             }
         }
 
@@ -528,7 +555,7 @@ namespace Pelvevel.InfoRetrieval
         {
             if (!string.IsNullOrEmpty(paramName))
             {
-                return facets.First(facet => (string.Compare(facet.Name, paramName)) == 0);
+                return facets.FirstOrDefault(facet => (string.Compare(facet.Name, paramName)) == 0);
             }
 
             return null;
@@ -559,7 +586,7 @@ namespace Pelvevel.InfoRetrieval
         {
             if (!string.IsNullOrEmpty(paramId))
             {
-                return facets.First(facet => (string.Compare(facet.ID, paramId)) == 0);
+                return facets.FirstOrDefault(facet => (string.Compare(facet.ID, paramId)) == 0);
             }
 
             return null;
@@ -574,7 +601,7 @@ namespace Pelvevel.InfoRetrieval
         {
             if (!string.IsNullOrEmpty(paramFriendlyName))
             {
-                return facets.First(facet => (string.Compare(facet.FriendlyName, paramFriendlyName)) == 0);
+                return facets.FirstOrDefault(facet => (string.Compare(facet.FriendlyName, paramFriendlyName)) == 0);
             }
 
             return null;

@@ -70,14 +70,21 @@ namespace Pelvevel.InfoRetrieval.Tests
         [Fact]
         public void InsertModifierKeepsOneModifierPerField()
         {
-            ValueType type = new ValueType();
+            ValueType type = new ValueType { ValTyp = ValueDataType.datetime };
             type.InsertModifier("Date", "atTime", ValueDataType.datetime);
             type.InsertModifier("DATE", "atRange", ValueDataType.datetime);
             type.InsertModifier("Slice", "", ValueDataType.integral);
 
             Modifier only = Assert.Single(type.Modifiers);
-            Assert.Equal("atTime", only.Val);
+            Assert.Equal("atRange", only.Val);
             Assert.Single(new ValueType(type).Modifiers);
+
+            ValueType wired = Wire.RoundTrip(type);
+            Assert.Equal(ValueDataType.datetime, wired.ValTyp);
+            Modifier wiredModifier = Assert.Single(wired.Modifiers);
+            Assert.Equal("DATE", wiredModifier.Field);
+            Assert.Equal("atRange", wiredModifier.Val);
+            Assert.Equal(ValueDataType.datetime, wiredModifier.ValTyp);
         }
     }
 
@@ -140,6 +147,22 @@ namespace Pelvevel.InfoRetrieval.Tests
         }
 
         [Fact]
+        public void BindingsSurviveTheWire()
+        {
+            IRSearchCriteria criteria = new IRSearchCriteria();
+            IRFilterCriteriaGroup files = new IRFilterCriteriaGroup("Files", "g1");
+            files.AddFieldValues("FileName", new List<string> { "report.doc" }, new ValueType(), IRBooleanOperator.FTOr);
+            files.AddAuxCriteria(new IRFilterCriteriaGroup("Aux", "a1"));
+            criteria.AddContentFilterBinding(new CriteriaGroupBinder("Content"), Groups(files));
+
+            KeyValuePair<CriteriaGroupBinder, HashSet<IRFilterCriteriaGroup>> pair;
+            Assert.True(Wire.RoundTrip(criteria).GetBinderCriteriaPairForContent("Content", out pair));
+            IRFilterCriteriaGroup wired = Assert.Single(pair.Value);
+            Assert.Equal("report.doc", Assert.Single(wired.FieldValueMap["FileName"].Values));
+            Assert.Equal("a1", Assert.Single(wired.AuxCriteria).ID);
+        }
+
+        [Fact]
         public void BinderNeedsAGroupName()
         {
             Assert.Throws<Exception>(() => new CriteriaGroupBinder(""));
@@ -165,9 +188,24 @@ namespace Pelvevel.InfoRetrieval.Tests
 
             Assert.Same(info, first.ProcessingInfo);
             Assert.Same(info, second.ProcessingInfo);
-            Assert.Same(refinement, first.QueryModifications);
-            Assert.Same(refinement, second.QueryModifications);
+            Assert.Equal("q1", first.QueryModifications.ID);
+            Assert.Equal(first.Identifier, first.QueryModifications.EngineID);
+            Assert.Equal(second.Identifier, second.QueryModifications.EngineID);
             Assert.Equal("search-1", container.Criteria.Identifier);
+        }
+
+        [Fact]
+        public void ContainerSurvivesTheWire()
+        {
+            IRSearchContainer container = new IRSearchContainer();
+            container.AddSearchContext(new IRContextInfo());
+            container.QueryModifications = new IRQueryRefinement("q1");
+
+            IRSearchContainer wired = Wire.RoundTrip(container, typeof(DataGroup));
+
+            Assert.Equal(container.ID, wired.ID);
+            Assert.Equal("q1", wired.QueryModifications.ID);
+            Assert.Single(wired.ContextSet);
         }
 
         [Fact]
@@ -189,7 +227,7 @@ namespace Pelvevel.InfoRetrieval.Tests
         {
             IRContextInfo context = new IRContextInfo();
             context.AddQueryHost(new HostInfo());
-            context.AddQueryHost(new HostInfo { Host = "search1", Port = 8983 });
+            context.AddQueryHost(new HostInfo { Host = "search1", Port = 8983, PortOffset = 2 });
             context.AddQueryHost(new HostInfo { URL = "http://search2/" });
 
             Assert.Equal(2, context.HostsList.Count);
@@ -199,6 +237,7 @@ namespace Pelvevel.InfoRetrieval.Tests
             Assert.Same(copy.HostsList[0], copy.AdministrativeHost);
             Assert.NotSame(context.AdministrativeHost, copy.AdministrativeHost);
             Assert.Equal("search1", copy.AdministrativeHost.Host);
+            Assert.Equal(2U, copy.AdministrativeHost.PortOffset);
         }
 
         [Fact]
@@ -222,6 +261,7 @@ namespace Pelvevel.InfoRetrieval.Tests
             Assert.Equal(149, next.TraversalContext.LastOffsetRetrieved);
             Assert.Equal(0, next.TraversalContext.StartOffset);
             Assert.Equal(0, new QueryResultsContext(null).EstimatedTotalHits);
+            Assert.Equal(1234, Wire.RoundTrip(info).TraversalContext.EstimatedTotalHits);
         }
     }
 

@@ -38,16 +38,21 @@ namespace Pelvevel.InfoRetrieval.Tests
             Assert.Equal(2, copy.Bins.Count);
             Assert.Equal(copy.ID, copy.GetFacetBinByName("Small").FacetID);
             Assert.NotSame(facet.GetFacetBinByName("Small"), copy.GetFacetBinByName("Small"));
+
+            IRFacet copyOfEmptyCopy = new IRFacet(new IRFacet(new IRFacet("Type", new ValueType())));
+            Assert.Null(copyOfEmptyCopy.GetFacetBinByName("Large"));
+            Assert.Empty(copyOfEmptyCopy.Bins);
         }
 
         [Fact]
-        public void BinLookupThrowsForAMissingBinAndGivesNullForAnEmptyKey()
+        public void BinLookupGivesNullForAMissingBinOrAnEmptyKey()
         {
             IRFacet facet = new IRFacet("Size", new ValueType());
             facet.AddFacetBin(new IRFacetBin("f", "Large"));
 
-            Assert.Throws<InvalidOperationException>(() => facet.GetFacetBinByName("Small"));
-            Assert.Throws<InvalidOperationException>(() => facet.GetFacetBinByID("no-such-id"));
+            Assert.Null(facet.GetFacetBinByName("Small"));
+            Assert.Null(facet.GetFacetBinByID("no-such-id"));
+            Assert.Null(facet.GetFacetBinByFriendlyName("Small files"));
             Assert.Null(facet.GetFacetBinByFriendlyName(""));
         }
 
@@ -79,6 +84,22 @@ namespace Pelvevel.InfoRetrieval.Tests
             Assert.Equal(0.5, resultCopy.Score);
             Assert.Equal(string.Empty, new IRQueryFacet((IRQueryFacet)null).Name);
             Assert.Equal(string.Empty, new IRResultFacet((IRResultFacet)null).ID);
+        }
+
+        [Fact]
+        public void QueryAndResultFacetsSurviveTheWire()
+        {
+            IRQueryFacet queryFacet = new IRQueryFacet("Size", new ValueType(), OrderingStyle.Descending, IRBooleanOperator.FTAnd);
+            queryFacet.FacetInfo.AddFacetBin(new IRFacetBin("f", "Large"));
+
+            IRQueryFacet wiredQuery = Wire.RoundTrip(queryFacet);
+            IRResultFacet wiredResult = Wire.RoundTrip(new IRResultFacet("Type", new ValueType()) { Score = 0.5 });
+
+            Assert.Equal(queryFacet.ID, wiredQuery.ID);
+            Assert.Equal(OrderingStyle.Descending, wiredQuery.ResultOrdering);
+            Assert.Equal(wiredQuery.ID, wiredQuery.FacetInfo.GetFacetBinByName("Large").FacetID);
+            Assert.Equal("Type", wiredResult.Name);
+            Assert.Equal(0.5, wiredResult.Score);
         }
     }
 
@@ -119,10 +140,27 @@ namespace Pelvevel.InfoRetrieval.Tests
             Assert.Same(size, transform.GetFacetByName("Size"));
             Assert.Same(type, transform.GetFacetByID(type.ID));
             Assert.Same(size, transform.GetFacetByFriendlyName("File size"));
-            Assert.Throws<InvalidOperationException>(() => transform.GetFacetByName("Missing"));
+            Assert.Null(transform.GetFacetByName("Missing"));
+            Assert.Null(transform.GetFacetByID("missing"));
+            Assert.Null(transform.GetFacetByFriendlyName("Missing"));
             Assert.True(transform.RemoveFacetByName("SIZE"));
             Assert.False(transform.RemoveFacetByName("Size"));
             Assert.Same(type, Assert.Single(transform.Facets));
+            Assert.Null(new IRResultTransform("q2").GetFacetByName("Size"));
+            Assert.False(new IRResultTransform("q2").RemoveFacetByName("Size"));
+        }
+
+        [Fact]
+        public void TransformAndItsDataSurviveTheWire()
+        {
+            IRResultTransform transform = new IRResultTransform("q1");
+            transform.AddFacet(new IRResultFacet("Size", new ValueType()));
+            ((DataGroup)transform.InfoForQueryRefinement).AddInfoForQueryRefinement("cursor", "next", "abc", null);
+
+            IRResultTransform wired = Wire.RoundTrip(transform, typeof(DataGroup));
+
+            Assert.Equal("Size", Assert.Single(wired.Facets).Name);
+            Assert.Equal("abc", Assert.Single(((DataGroup)wired.InfoForQueryRefinement).InfoForQueryRefinement).Data);
         }
 
         [Fact]

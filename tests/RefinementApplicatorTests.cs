@@ -38,7 +38,7 @@ namespace Pelvevel.InfoRetrieval.Tests
         }
 
         [Fact]
-        public void ApplicatorAttachesDetachesAndBuildsOnce()
+        public void ApplicatorBuildsOnceUntilItsFacetsChange()
         {
             Applicator applicator = new Applicator("q1");
             IRQueryFacet size = new IRQueryFacet("Size", new ValueType());
@@ -49,12 +49,14 @@ namespace Pelvevel.InfoRetrieval.Tests
             Assert.True(applicator.AttachFacet(size));
             Assert.True(applicator.AttachFacets(new List<IRQueryFacet> { type, owner }));
             Assert.Equal("refined by 3", applicator.GetRefinedQuery());
+            Assert.Equal("refined by 3", applicator.GetRefinedQuery());
+            Assert.Equal(1, applicator.Builds);
             Assert.True(applicator.DetachFacetByID(type.ID));
             Assert.True(applicator.DetachFacetByName("Owner"));
             Assert.True(applicator.DetachFacetByFriendlyName("File size"));
 
-            Assert.Equal("refined by 3", applicator.GetRefinedQuery());
-            Assert.Equal(1, applicator.Builds);
+            Assert.Equal("refined by 0", applicator.GetRefinedQuery());
+            Assert.Equal(2, applicator.Builds);
             Assert.Empty(applicator.GetIRQueryRefinement().Facets);
         }
 

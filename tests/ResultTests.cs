@@ -94,6 +94,15 @@ namespace Pelvevel.InfoRetrieval.Tests
         }
 
         [Fact]
+        public void BuildItemReportsAFailedTraversal()
+        {
+            FieldToResultAccumulator accumulator = new FieldToResultAccumulator(new TextRetriever());
+
+            // An enumerator without its pairs throws at the first MoveNext.
+            Assert.False(accumulator.BuildItem(new FieldPairs(null)));
+        }
+
+        [Fact]
         public void AccumulatorNeedsARetriever()
         {
             Assert.Throws<Exception>(() => new FieldToResultAccumulator(null));
