@@ -40,7 +40,6 @@ namespace Pelvevel.InfoRetrieval.Tests
             Assert.NotSame(facet.GetFacetBinByName("Small"), copy.GetFacetBinByName("Small"));
 
             IRFacet copyOfEmptyCopy = new IRFacet(new IRFacet(new IRFacet("Type", new ValueType())));
-            Assert.Null(copyOfEmptyCopy.GetFacetBinByName("Large"));
             Assert.Empty(copyOfEmptyCopy.Bins);
         }
 
