@@ -282,18 +282,18 @@ namespace Pelvevel.InfoRetrieval.Utils
                 else if (webEx.Response != null)
                 {
                     Stream stream = webEx.Response.GetResponseStream();
-                    string respStream = "";
+                    string responseText = "";
                     if (stream != null)
                         using (StreamReader reader = new StreamReader(stream))
-                            respStream = reader.ReadToEnd();
+                            responseText = reader.ReadToEnd();
                     webEx.Response.Close();
 
                     // A body containing the Java connection-refused text is rethrown as a
-                    // SocketException with code 10061 instead of a general exception, so callers
-                    // that catch socket errors handle it.
-                    if (respStream.Contains("java.net.ConnectException: Connection refused"))
+                    // SocketException with the ConnectionRefused code instead of a general
+                    // exception, so callers that catch socket errors handle it.
+                    if (responseText.Contains("java.net.ConnectException: Connection refused"))
                     {
-                        throw new System.Net.Sockets.SocketException(10061);
+                        throw new System.Net.Sockets.SocketException((int)System.Net.Sockets.SocketError.ConnectionRefused);
                     }
 
                     sErrMsg = @"Error in SolrSearchers-GetXml-GetResponseStream" + Environment.NewLine;
@@ -305,9 +305,9 @@ namespace Pelvevel.InfoRetrieval.Utils
                         sErrMsg += "HttpStatusCode: " + httpStatCode + Environment.NewLine;
                     }
 
-                    if (respStream != "")
+                    if (responseText != "")
                     {
-                        sErrMsg += "StreamResponse: " + respStream + Environment.NewLine + "End-of-stream-response" + Environment.NewLine; ;
+                        sErrMsg += "StreamResponse: " + responseText + Environment.NewLine + "End-of-stream-response" + Environment.NewLine;
                     }
                 }
                 else
@@ -421,15 +421,15 @@ namespace Pelvevel.InfoRetrieval.Utils
                 else if (webEx.Response != null)
                 {
                     Stream stream = webEx.Response.GetResponseStream();
-                    string respStream = "";
+                    string responseText = "";
                     if (stream != null)
                         using (StreamReader reader = new StreamReader(stream))
-                            respStream = reader.ReadToEnd();
+                            responseText = reader.ReadToEnd();
                     webEx.Response.Close();
 
-                    if (respStream.Contains("java.net.ConnectException: Connection refused"))
+                    if (responseText.Contains("java.net.ConnectException: Connection refused"))
                     {
-                        throw new System.Net.Sockets.SocketException(10061);
+                        throw new System.Net.Sockets.SocketException((int)System.Net.Sockets.SocketError.ConnectionRefused);
                     }
 
                     string sErrMsg = @"Error in SolrSearchers-GetXml-GetResponseStream" + Environment.NewLine;
@@ -440,9 +440,9 @@ namespace Pelvevel.InfoRetrieval.Utils
                     }
 
 
-                    if (respStream != "")
+                    if (responseText != "")
                     {
-                        sErrMsg += "StreamResponse: " + respStream + Environment.NewLine + "End-of-stream-response" + Environment.NewLine; ;
+                        sErrMsg += "StreamResponse: " + responseText + Environment.NewLine + "End-of-stream-response" + Environment.NewLine;
                     }
                     throw new Exception(sErrMsg, webEx);
                 }
