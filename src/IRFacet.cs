@@ -522,23 +522,21 @@ namespace Pelvevel.InfoRetrieval
         }
         IRFacetBin GetFacetBinByName(string name)
         {
-            IRFacetBin toRet = null;
             if(facetInfo != null)
             {
                 return facetInfo.GetFacetBinByName(name);
             }
-            return toRet;
+            return null;
         }
         IRFacetBin GetFacetBinByFriendlyName(string name)
         {
-            IRFacetBin toRet = null;
             // Tests the FacetInfo property, which returns the same field the next line
             // dereferences.
             if(FacetInfo != null)
             {
                 return facetInfo.GetFacetBinByFriendlyName(name);
             }
-            return toRet;
+            return null;
         }
         [DataMember]
         public OrderingStyle ResultOrdering { get { return resultOrdering; } set { resultOrdering = value; } }

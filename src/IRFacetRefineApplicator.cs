@@ -52,33 +52,28 @@ namespace Pelvevel.InfoRetrieval
 		/// </summary>
 		public virtual bool AttachFacet(IRQueryFacet facet)
 		{
-			bool bSucceded = false;
 			if((facet == null)||(refinement == null))
 			{
-				return bSucceded;
+				return false;
 			}
 
 			refinement.AddFacet(facet);
 			refinedQuery = null;
-			bSucceded = true;
 
-			return bSucceded;
+			return true;
 		}
 
 		public virtual bool AttachFacets(ICollection<IRQueryFacet> facets)
 		{
-			bool bSucceded = false;
-
 			if((facets == null)||(refinement == null))
 			{
-				return bSucceded;
+				return false;
 			}
 
 			refinement.AddFacets(facets);
 			refinedQuery = null;
-			bSucceded = true;
 
-			return bSucceded;
+			return true;
 		}
 
 		public virtual bool DetachFacetByID(string facetID)
@@ -165,67 +160,52 @@ namespace Pelvevel.InfoRetrieval
 
 		public virtual ICollection<IRResultFacet> GetFacets()
 		{
-			ICollection<IRResultFacet> facets = null;
 			if(resultTransformation == null || !bFetchedResultTransformation)
 			{
 				// A null transform overwrites any earlier one and makes the lookup return null
 				// instead of using a stale transform.
 				resultTransformation = GetResultTransform();
 				if(resultTransformation == null)
-					return facets;
+					return null;
 			}
 
-			facets = resultTransformation.Facets;
-
-			return facets;
+			return resultTransformation.Facets;
 		}
 
 		public virtual IRResultFacet GetFacetByID(string facetID)
 		{
-			IRResultFacet facet = null;
-
 			if(resultTransformation == null || !bFetchedResultTransformation)
 			{
 				resultTransformation = GetResultTransform();
 				if(resultTransformation == null)
-					return facet;
+					return null;
 			}
 
-			facet = resultTransformation.GetFacetByID(facetID);
-
-			return facet;
+			return resultTransformation.GetFacetByID(facetID);
 		}
 
 		public virtual IRResultFacet GetFacetByName(string paramFacet)
 		{
-			IRResultFacet facet = null;
-
 			if(resultTransformation == null || !bFetchedResultTransformation)
 			{
 				resultTransformation = GetResultTransform();
 				if(resultTransformation == null)
-					return facet;
+					return null;
 			}
 
-			facet = resultTransformation.GetFacetByName(paramFacet);
-
-			return facet;
+			return resultTransformation.GetFacetByName(paramFacet);
 		}
 
 		public virtual IRResultFacet GetFacetByFriendlyName(string paramFacet)
 		{
-			IRResultFacet facet = null;
-
 			if(resultTransformation == null || !bFetchedResultTransformation)
 			{
 				resultTransformation = GetResultTransform();
 				if(resultTransformation == null)
-					return facet;
+					return null;
 			}
 
-			facet = resultTransformation.GetFacetByFriendlyName(paramFacet);
-
-			return facet;
+			return resultTransformation.GetFacetByFriendlyName(paramFacet);
 		}
 		
 	}

@@ -50,13 +50,12 @@ namespace Pelvevel.InfoRetrieval
         /// <returns>Fact mbr</returns>
         private IRFacetBin GetFacetBinByID(string id)
         {
-            IRFacetBin facetBin = null;
             if (FacetInfo != null)
             {
                 return FacetInfo.GetFacetBinByID(id);
             }
 
-            return facetBin;
+            return null;
         }
 
         /// <summary>
@@ -66,14 +65,12 @@ namespace Pelvevel.InfoRetrieval
         /// <returns> Fact mbr</returns>
         private IRFacetBin GetFacetBinByName(string name)
         {
-            IRFacetBin facetBin = null;
-            
             if (FacetInfo != null)
             {
                 return FacetInfo.GetFacetBinByName(name);
             }
 
-            return facetBin;
+            return null;
         }
 
         /// <summary>
@@ -83,14 +80,12 @@ namespace Pelvevel.InfoRetrieval
         /// <returns> Fact mbr</returns>
         private IRFacetBin GetFacetBinByFriendlyName(string name)
         {
-            IRFacetBin facetBin = null;
-
             if (FacetInfo != null)
             {
                 return FacetInfo.GetFacetBinByFriendlyName(name);
             }
 
-            return facetBin;
+            return null;
         }
 
         /// <summary>
@@ -450,8 +445,7 @@ namespace Pelvevel.InfoRetrieval
             }
             set
             {
-                DataGroup data = value as DataGroup;
-                refinementInfo = data;
+                refinementInfo = value as DataGroup;
             }
         }
 
@@ -642,8 +636,7 @@ namespace Pelvevel.InfoRetrieval
             }
             set
             {
-                DataGroup data = value as DataGroup;
-                refinementInfo = data;
+                refinementInfo = value as DataGroup;
             }
         }
 

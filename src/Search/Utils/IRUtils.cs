@@ -6,14 +6,13 @@ namespace Pelvevel.InfoRetrieval.Search.Utils
     {
         public bool Equals(IRFacetBin lhs, IRFacetBin rhs)
         {
-            bool retVal = false;
             if (lhs != null && rhs != null && !string.IsNullOrEmpty(lhs.ID) && !string.IsNullOrEmpty(rhs.ID) && !string.IsNullOrEmpty(lhs.Name) && !string.IsNullOrEmpty(rhs.Name))
             {
                 return (0 == string.Compare(lhs.ID, rhs.ID, false)
                        || (0 == string.Compare(lhs.Name, rhs.Name)
                         || (0 == string.Compare(lhs.friendlyName, rhs.friendlyName))));
             }
-            return retVal;
+            return false;
         }
 
         public int GetHashCode(IRFacetBin obj)
@@ -28,14 +27,13 @@ namespace Pelvevel.InfoRetrieval.Search.Utils
     {
         public bool Equals(IRQueryFacet lhs, IRQueryFacet rhs)
         {
-            bool retVal = false;
             if (lhs != null && rhs != null && !string.IsNullOrEmpty(lhs.ID) && !string.IsNullOrEmpty(rhs.ID) && !string.IsNullOrEmpty(lhs.Name) && !string.IsNullOrEmpty(rhs.Name))
             {
                 return (0 == string.Compare(lhs.ID, rhs.ID, true)
                        || (0 == string.Compare(lhs.Name, rhs.Name, true)
                         || (0 == string.Compare(lhs.FriendlyName, rhs.FriendlyName,true))));
             }
-            return retVal;
+            return false;
         }
 
         public int GetHashCode(IRQueryFacet obj)
@@ -50,14 +48,13 @@ namespace Pelvevel.InfoRetrieval.Search.Utils
     {
         public bool Equals(IRResultFacet lhs, IRResultFacet rhs)
         {
-            bool retVal = false;
             if (lhs != null && rhs != null && !string.IsNullOrEmpty(lhs.ID) && !string.IsNullOrEmpty(rhs.ID) && !string.IsNullOrEmpty(lhs.Name) && !string.IsNullOrEmpty(rhs.Name))
             {
                 return (0 == string.Compare(lhs.ID, rhs.ID, true)
                        || (0 == string.Compare(lhs.Name, rhs.Name, true)
                         || (0 == string.Compare(lhs.FriendlyName, rhs.FriendlyName, true))));
             }
-            return retVal;
+            return false;
         }
 
         public int GetHashCode(IRResultFacet obj)
@@ -73,12 +70,11 @@ namespace Pelvevel.InfoRetrieval.Search.Utils
     {
         public bool Equals(IRSearchCriteria lhs, IRSearchCriteria rhs)
         {
-            bool retVal = false;
             if (lhs != null && rhs != null && !string.IsNullOrEmpty(lhs.Identifier) && !string.IsNullOrEmpty(rhs.Identifier))
             {
                 return (0 == string.Compare(lhs.Identifier, rhs.Identifier, false));
             }
-            return retVal;
+            return false;
         }
 
         public int GetHashCode(IRSearchCriteria obj)
