@@ -445,7 +445,7 @@ namespace Pelvevel.InfoRetrieval
         {
             supplementaryCriteria = new HashSet<IRFilterCriteriaGroup>(new CriteriaGroupComparer());
             if (string.IsNullOrEmpty(gpName))
-                new Exception(("Null/Empty GroupName used for CriteriaGroupBinder"));
+                new Exception("Null/Empty GroupName used for CriteriaGroupBinder");
 
             GroupName = gpName;
 
@@ -495,7 +495,7 @@ namespace Pelvevel.InfoRetrieval
             set
             {
                 if (string.IsNullOrEmpty(value))
-                    throw new System.Exception(("Null/Empty GroupName used for CriteriaGroupBinder"));
+                    throw new System.Exception("Null/Empty GroupName used for CriteriaGroupBinder");
                 else
                     groupName = value;
             }
@@ -588,7 +588,7 @@ namespace Pelvevel.InfoRetrieval
                 if (refContext.HostsList != null)
                 {
                     List<HostInfo> hosts = new List<HostInfo>();
-                    foreach (Pelvevel.InfoRetrieval.HostInfo h in refContext.HostsList)
+                    foreach (HostInfo h in refContext.HostsList)
                     {
                         if (h != null)
                         {

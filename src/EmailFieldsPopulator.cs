@@ -15,15 +15,13 @@ namespace Pelvevel.InfoRetrieval
         /// <returns></returns>
         public override bool Initialize()
         {
-            bool bRet = false;
             if (!base.Initialize())
             {
-                return bRet;
+                return false;
             }
 
             EmailItemFields = new DM2ContentIndexingMsg.GEMailResult();
-            bRet = true;
-            return bRet;
+            return true;
         }
 
         /// <summary>

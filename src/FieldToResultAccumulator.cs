@@ -154,11 +154,9 @@ namespace Pelvevel.InfoRetrieval
         /// </summary>
         private bool BuildItemField(string field, string val)
         {
-            bool bSucceded = false;
-
             if(fieldRetriever == null)
             {
-                return bSucceded;
+                return false;
             }
 
             foreach (IFieldPopulator fieldPop in populators)
@@ -166,7 +164,7 @@ namespace Pelvevel.InfoRetrieval
                 fieldPop.Populate(field, val);
             }
 
-            return bSucceded;
+            return false;
         }
 
         /// <summary>

@@ -24,15 +24,13 @@ namespace Pelvevel.InfoRetrieval
         /// <returns></returns>
         public override bool Initialize()
         {
-            bool bRet = false;
             if (!base.Initialize())
             {
-                return bRet;
+                return false;
             }
 
             CommonFields = new DM2ContentIndexingMsg.GResultItem();
-            bRet = true;
-            return bRet;
+            return true;
         }
 
         /// <summary>
@@ -75,7 +73,7 @@ namespace Pelvevel.InfoRetrieval
                     // CLID
                     case "clid":
                         CommonFields.clientId = _retriever.FieldAsInt;
-                        CommonFields.clientName = ClientNameUtil.getClientName((uint)(CommonFields.clientId));
+                        CommonFields.clientName = ClientNameUtil.getClientName((uint)CommonFields.clientId);
                         CVInfoRetrievalModule.Recorder.debugLvl(3, "Client Mapping for clientid: [{0}] to client name: [{1}]",
                             CommonFields.clientId, CommonFields.clientName);
                         break;

@@ -634,7 +634,7 @@ namespace Pelvevel.InfoRetrieval
     /// Response for an app or entity. One level in federated and tiered search results "tree".
     /// </summary>
     [DataContract]
-    public class    IRResultCollection
+    public class IRResultCollection
     {
         /// <summary>
         /// Builds the nested per-engine response so IndividualResponse.resultItems.resultItem is an

@@ -22,15 +22,13 @@ namespace Pelvevel.InfoRetrieval
         /// <returns></returns>
         public override bool Initialize()
         {
-            bool bRet = false;
             if (!base.Initialize())
             {
-                return bRet;
+                return false;
             }
 
             SecurityFields = new DM2ContentIndexingMsg.GSecurity();
-            bRet = true;
-            return bRet;
+            return true;
         }
 
         /// <summary>

@@ -26,15 +26,13 @@ namespace Pelvevel.InfoRetrieval
         /// <returns></returns>
         public override bool Initialize()
         {
-            bool bRet = false;
             if (!base.Initialize())
             {
-                return bRet;
+                return false;
             }
 
             TagFields = new DM2ContentIndexingMsg.GTags();
-            bRet = true;
-            return bRet;
+            return true;
         }
 
         /// <summary>

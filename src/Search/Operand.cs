@@ -97,8 +97,7 @@ namespace Pelvevel.InfoRetrieval.Search
                 if (op.IsLeafOperand)
                 {
                     string val = Convertor(op);
-                    int tst = 0;
-                    if (Int32.TryParse(val, out tst))
+                    if (Int32.TryParse(val, out _))
                     {
                         result = val;
                     }

@@ -111,7 +111,7 @@ namespace Pelvevel.InfoRetrieval.Search.Operators
         {
             get 
             {
-                paramRepresentation = CollectionUtils.ConvertItemsToDelimiterSeparatedString<Modifier>((ICollection<Modifier>)parameters, paramvaluesSeparator, new CollectionUtils.TypeConvertor<string, Modifier>(ParamValueToString));
+                paramRepresentation = CollectionUtils.ConvertItemsToDelimiterSeparatedString<Modifier>(parameters, paramvaluesSeparator, new CollectionUtils.TypeConvertor<string, Modifier>(ParamValueToString));
                 return paramRepresentation; 
             }
         }
