@@ -52,21 +52,21 @@ namespace Pelvevel.InfoRetrieval
             {
                 if (field == "tagusers" && !string.IsNullOrEmpty(_retriever.FieldAsString))
                 {
-                    string[] userIdArr = _retriever.FieldAsString.Split(';');
-                    if (null != userIdArr && userIdArr.Length > 0)
+                    string[] userTagPairs = _retriever.FieldAsString.Split(';');
+                    if (null != userTagPairs && userTagPairs.Length > 0)
                     {
                         TagFields.tag = new List<DM2ContentIndexingMsg.GTag>();
                         // For each entry, split by '/' into user id and tag id
-                        foreach (string userArr in userIdArr)
+                        foreach (string userTagPair in userTagPairs)
                         {
                             DM2ContentIndexingMsg.GTag item = new DM2ContentIndexingMsg.GTag();
-                            if (null != userArr )
+                            if (null != userTagPair )
                             {
-                                string[] tagIdArr = userArr.Split('/');
-                                if (null != tagIdArr && tagIdArr.Length > 0 && tagIdArr.Length == 2)
+                                string[] userAndTagId = userTagPair.Split('/');
+                                if (null != userAndTagId && userAndTagId.Length > 0 && userAndTagId.Length == 2)
                                 {
-                                    item.userId = tagIdArr[0];
-                                    item.id = tagIdArr[1];
+                                    item.userId = userAndTagId[0];
+                                    item.id = userAndTagId[1];
                                     TagFields.tag.Add(item); 
                                 }
                             }

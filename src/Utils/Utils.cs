@@ -138,14 +138,14 @@ namespace Pelvevel.InfoRetrieval.Utils
         {
             // Uniqueness is decided by CriteriaGroupComparer, so groups that it treats as equal
             // are stored once.
-            HashSet<IRFilterCriteriaGroup> setA = new HashSet<IRFilterCriteriaGroup>(new CriteriaGroupComparer());
+            HashSet<IRFilterCriteriaGroup> criteriaGroupSet = new HashSet<IRFilterCriteriaGroup>(new CriteriaGroupComparer());
             if(binder != null && critGroups != null && critGroups.Count > 0 && criteriaBinding != null)
             {
                 foreach(IRFilterCriteriaGroup cg in critGroups)
                 {
                     if(cg != null)
                     {
-                        setA.Add(cg);
+                        criteriaGroupSet.Add(cg);
                     }
                 }
             }
@@ -153,7 +153,7 @@ namespace Pelvevel.InfoRetrieval.Utils
             // Runs even when the check above fails, so a null or empty group list maps the binder
             // to an empty set and replaces any earlier set. A null binder or dictionary throws
             // here, so true is the only value returned.
-            criteriaBinding[binder] = setA; 
+            criteriaBinding[binder] = criteriaGroupSet; 
             
             return true;
         }
