@@ -1,3 +1,0 @@
-namespace Pelvevel.InfoRetrieval.Search.Operators
-{
-}
